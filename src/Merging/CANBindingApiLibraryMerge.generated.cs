@@ -25,7 +25,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
 
         protected CANBindingApiLibraryMerge(List<Action> actions, List<Action> laterActions,
             Dictionary<DefinitionProvider, IMerger> providers, ComparerBase comparer, List<ConflictInfo> conflicts,
-            List<IValidationIssue> validationIssues, Persistency.Helpers.MultiDictionary<string, object> objectsFromPath,
+            List<IValidationIssue> validationIssues, MultiDictionary<string, object> objectsFromPath,
             Dictionary<object, string> pathFromObjects)
             : base(actions, laterActions, providers, comparer, conflicts, validationIssues, objectsFromPath, pathFromObjects)
         {

@@ -1,9 +1,7 @@
 using System;
-using Vector.CANoe.FunctionBus.Persistency.Merging;
 using System.Collections.Generic;
 using Vector.CANoe.FunctionBus.Persistency;
 using Vector.CANoe.FunctionBus.Editing;
-using Vector.CANoe.FunctionBus.Persistency.Serialization;
 using Vector.CANoe.FunctionBus.Persistency.Helpers;
 using Vector.CANoe.FunctionBus.CANBindingApi.Merging;
 namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.Remoting.Messaging;
 using Vector.CANoe.FunctionBus.Editing;
 using Vector.CANoe.FunctionBus.Merging;
 using Vector.CANoe.FunctionBus.Persistency;
