@@ -17,7 +17,8 @@ namespace Vector.CANoe.FunctionBus.Persistency.Helpers
         private readonly Dictionary<TKey, List<TValue>> mValues = new Dictionary<TKey, List<TValue>>();
 
         /// <summary>
-        /// Adds a value under the key, after those already there.
+        /// Adds a value under the key, after those already there; a value already there stays
+        /// where it is.
         /// </summary>
         public void Add(TKey key, TValue value)
         {
@@ -27,7 +28,10 @@ namespace Vector.CANoe.FunctionBus.Persistency.Helpers
                 values = new List<TValue>();
                 mValues[key] = values;
             }
-            values.Add(value);
+            if (!values.Contains(value))
+            {
+                values.Add(value);
+            }
         }
 
         /// <summary>
@@ -46,7 +50,7 @@ namespace Vector.CANoe.FunctionBus.Persistency.Helpers
     public static class PersistencyExtensions
     {
         /// <summary>
-        /// Finds the object of type T registered last under the path. A null or empty path gives
+        /// Finds the object of type T registered latest under the path. A null or empty path gives
         /// null; a path with no such object gives null and a warning that names the label and the
         /// path.
         /// </summary>
