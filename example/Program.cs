@@ -34,7 +34,7 @@ namespace Vector.CANoe.FunctionBus.Example
                 var result = host.Merge(original, incoming, local, new ConflictHandler(), conflicts, out binding);
                 foreach (var conflict in conflicts)
                 {
-                    Console.WriteLine("Conflict at {0}: original {1}, incoming {2}, local {3}; took {4}.", conflict.Path, conflict.Original, conflict.Incoming, conflict.Local, conflict.IncomingTaken ? "incoming" : "local");
+                    Console.WriteLine("Conflict at {0}: original {1}, incoming {2}, local {3}; took {4}.", conflict.Path, Describe(conflict.Original), Describe(conflict.Incoming), Describe(conflict.Local), conflict.IncomingTaken ? "incoming" : "local");
                 }
                 Console.WriteLine("Merge result: " + result);
             }
@@ -50,6 +50,15 @@ namespace Vector.CANoe.FunctionBus.Example
             }
             Console.WriteLine(binding == null ? "No binding to write: the file holds none, or it has no CommonCore and is dropped." : xml);
             return 0;
+        }
+
+        /// <summary>
+        /// A conflicting value as the user knows it: an object by its path, nothing as "(none)".
+        /// </summary>
+        private static string Describe(object value)
+        {
+            var functionBusObject = value as IFunctionBusObject;
+            return value == null ? "(none)" : functionBusObject != null ? "'" + functionBusObject.Path + "'" : "'" + value + "'";
         }
     }
 }
