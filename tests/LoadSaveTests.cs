@@ -74,6 +74,7 @@ namespace Vector.CANoe.FunctionBus.Tests
         [InlineData("LongHeader=\"0\"", "LongHeader=\"0\" Colour=\"red\"", IssueType.UnknownAttribute, "'Colour'", "'ContainedPDU'")]
         [InlineData("<MappedPDUReference Name=\"BrakeRef\" MappedPDU=\"BrakeMapping\" />", "<MappedPDUReference Name=\"BrakeRef\" MappedPDU=\"BrakeMapping\" /><Stray />", IssueType.UnknownElement, "'Stray'", "'MappedPDUs'")]
         [InlineData("<CommonCore>", "<CommonCore><Stray />", IssueType.UnknownElement, "'Stray'", "'CommonCore'")]
+        [InlineData("<MappedPDUs>\n          <MappedPDUReference MappedPDU=\"BrakeMapping\" />\n        </MappedPDUs>", "<Mapped />", IssueType.UnknownElement, "'Mapped'", "'CANFrame'")]
         [InlineData("ContainerPDU=\"BodyContainer\" Offset=\"8\"", "ContainerPDU=\"Nowhere\" Offset=\"8\"", IssueType.UnresolvedReference, "'ContainerPDU'", "'Nowhere'")]
         [InlineData("MappedPDU=\"EngineMapping\"", "MappedPDU=\"DoorStatus\"", IssueType.UnresolvedReference, "'MappedPDU'", "'DoorStatus'")]
         public void AFaultInTheFileGivesItsWarningAndTheRestLoads(string text, string faulty, IssueType type, string names, string mentions)
