@@ -32,7 +32,8 @@ namespace Vector.CANoe.FunctionBus.Example
 
         /// <summary>
         /// Loads a library: its PDU elements become the host's PDUs, its CANBindingApi element the
-        /// binding, which is walked, re-linked and checked. Returns null when the check drops it.
+        /// binding, which is walked, has its references resolved and is checked. Returns null when
+        /// the check drops it.
         /// </summary>
         public IProviderSpecificInfo Load(XElement library)
         {
