@@ -27,6 +27,21 @@ namespace Vector.CANoe.FunctionBus.Tests
         }
 
         [Fact]
+        public void ARemoveWalkGivenNoIssueListStillRemovesTheIncompleteObject()
+        {
+            var host = new Host();
+            var binding = (ICANBindingApi)host.Load(XElement.Parse(TestData.Text()));
+            binding.CommonCore.ContainedPdus.GetElement(0).PDU = null;
+            var data = new RemoveIncompleteObjectsData("CANBindingApi");
+            var check = Host.Provider.CreateVisitor(host.Visitor, VisitPhase.Remove, null);
+            check.SetVisitorSpecificData(data);
+
+            check.VisitAdditionalInfoObject(binding);
+
+            Assert.Empty(binding.CommonCore.ContainedPdus);
+        }
+
+        [Fact]
         public void ARemovalKeepsThePathsOfTheElementsAfterIt()
         {
             var host = new Host();

@@ -971,9 +971,8 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
       this.issues = issues != null ? issues : new List<IValidationIssue>();
       if (phase == VisitPhase.Remove)
       {
-        // The Remove phase gets the list passed in, which may be null, not the substituted one
-        // stored above.
-        return new RemoveInvalidObjectsVisitor(visitor, issues);
+        // The Remove phase gets the list stored above, so a null passed in does not reach it.
+        return new RemoveInvalidObjectsVisitor(visitor, this.issues);
       }
       if (phase == VisitPhase.ClearReferences)
       {
