@@ -269,10 +269,9 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
     {
       Visit((IFunctionBusObject) node);
       // path child object PDU
-      IPDUFEP node_type_name;
-      node_type_name = node.PDU;
-      if (node_type_name != null) {
-        string PDUPath = node_type_name.Path;
+      IPDUFEP PDU = node.PDU;
+      if (PDU != null) {
+        string PDUPath = PDU.Path;
         // The path is read now, while the old reference is still set, but resolved only when the
         // queued action runs; the lambda captures the string, not the old object, so the action
         // re-links to whatever object holds that path after loading.
@@ -305,10 +304,9 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
     {
       Visit((IFunctionBusObject) node);
       // path child object PDU
-      IPDUFEP node_type_name;
-      node_type_name = node.PDU;
-      if (node_type_name != null) {
-        string PDUPath = node_type_name.Path;
+      IPDUFEP PDU = node.PDU;
+      if (PDU != null) {
+        string PDUPath = PDU.Path;
         // Same deferred pattern as for contained PDUs: capture the path now, resolve and assign
         // later when the queued actions run.
         data.Actions.Add(() => { 
