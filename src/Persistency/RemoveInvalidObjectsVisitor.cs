@@ -59,7 +59,6 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
             // otherwise a verdict left over from a sibling or child would mark this object
             // incomplete.
             data.isObjectIncomplete = false;
-            string currentObjectName = string.Empty;
 
             // The base-object checks run first and may already set the flag, in which case the
             // member checks below are skipped and the earlier missing member stays reported.
@@ -100,7 +99,6 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
         public override void Visit(Vector.CANoe.FunctionBus.Editing.IContainerPDU node)
         {
             data.isObjectIncomplete = false;
-            string currentObjectName = string.Empty;
 
             Visit((Editing.IFunctionBusObject)node);
 
@@ -180,7 +178,6 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
         public override void Visit(Vector.CANoe.FunctionBus.Editing.IMappedPDU node)
         {
             data.isObjectIncomplete = false;
-            string currentObjectName = string.Empty;
 
             Visit((Editing.IFunctionBusObject)node);
 
@@ -222,7 +219,6 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
         public override void Visit(Vector.CANoe.FunctionBus.Editing.ICANBitTiming node)
         {
             data.isObjectIncomplete = false;
-            string currentObjectName = string.Empty;
 
             // A bit timing has no members of its own to check beyond the base-object checks.
             Visit((Editing.IFunctionBusObject)node);
@@ -240,7 +236,6 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
         public override void Visit(Vector.CANoe.FunctionBus.Editing.ICANChannelBitTiming node)
         {
             data.isObjectIncomplete = false;
-            string currentObjectName = string.Empty;
 
             Visit((Editing.IFunctionBusObject)node);
 
@@ -344,7 +339,6 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
         public override void Visit(Vector.CANoe.FunctionBus.Editing.IMappedPDUReference node)
         {
             data.isObjectIncomplete = false;
-            string currentObjectName = string.Empty;
 
             Visit((Editing.IFunctionBusObject)node);
 
@@ -376,7 +370,6 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
         public override void Visit(Vector.CANoe.FunctionBus.Editing.ICANFrame node)
         {
             data.isObjectIncomplete = false;
-            string currentObjectName = string.Empty;
 
             Visit((Editing.IFunctionBusObject)node);
 
@@ -442,7 +435,6 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
         public override void Visit(Vector.CANoe.FunctionBus.Editing.ICommonCoreApi node)
         {
             data.isObjectIncomplete = false;
-            string currentObjectName = string.Empty;
 
             Visit((Editing.IFunctionBusObject)node);
 
@@ -607,7 +599,6 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
         public override void Visit(Vector.CANoe.FunctionBus.Editing.ICANBindingApi node)
         {
             data.isObjectIncomplete = false;
-            string currentObjectName = string.Empty;
 
             // The binding root skips the base-object checks and starts directly with its common
             // core.
