@@ -110,30 +110,30 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
             Editing.IEditableList<Editing.IContainedPDU> ContainedPDUs = node.ContainedPDUs;
             if (ContainedPDUs.Size > 0)
             {
-                uint count = 0;
+                uint index = 0;
                 uint ContainedPDUsCount = 0;
 
                 // The index only advances when the element is kept; a removal shifts the next
                 // element into the same slot, so for a list of three where the first is dropped,
                 // index 0 is read twice and the loop still ends after three elements.
-                while (count < ContainedPDUs.Size)
+                while (index < ContainedPDUs.Size)
                 {
-                    Editing.IContainedPDU temp = ContainedPDUs.GetElement(count);
+                    Editing.IContainedPDU containedPDU = ContainedPDUs.GetElement(index);
                     // An element already dropped elsewhere is removed silently with no new issue,
                     // since one was recorded when it was first dropped.
-                    if (data.removedObjects.Contains(temp))
+                    if (data.removedObjects.Contains(containedPDU))
                     {
-                        ContainedPDUs.RemoveElement(temp);
+                        ContainedPDUs.RemoveElement(containedPDU);
                         continue;
                     }
 
                     // The path uses the running position in the original list, not the current
                     // index, so the reported path matches the list as it was loaded even after
                     // earlier removals.
-                    data.UpdateCurrentPath(temp, "ContainedPDUs", ContainedPDUsCount);
-                    PreVisit(temp);
-                    Visit(temp);
-                    PostVisit(temp);
+                    data.UpdateCurrentPath(containedPDU, "ContainedPDUs", ContainedPDUsCount);
+                    PreVisit(containedPDU);
+                    Visit(containedPDU);
+                    PostVisit(containedPDU);
                     // The child leaves the flag set when it is incomplete; the parent removes it,
                     // records it, then clears the flag so the parent itself is not judged
                     // incomplete by its child's failure.
@@ -141,20 +141,20 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
                     {
                         // Recording the removal lets later references to this object elsewhere in
                         // the model be cleared as well.
-                        data.AddRemovedObject(temp);
-                        ContainedPDUs.RemoveElement(temp);
+                        data.AddRemovedObject(containedPDU);
+                        ContainedPDUs.RemoveElement(containedPDU);
                         this.issues.Add(new ValidationIssue
                         {
                             Severity = SeverityLevel.Error,
                             Type = IssueType.Element_Missing,
                             Description = "Removed object " + data.currentObjectPath + " because its member '" + data.lastInvalidMember + "' is missing.",
-                            AffectedElements = new List<IFBModelObject> { temp }
+                            AffectedElements = new List<IFBModelObject> { containedPDU }
                         });
                         data.isObjectIncomplete = false;
                     }
                     else
                     {
-                        count++;
+                        index++;
                     }
 
                     // Each UpdateCurrentPath must be matched by one RestoreLastPath on every path
@@ -383,38 +383,38 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
             Editing.IEditableList<Editing.IMappedPDUReference> MappedPDUs = node.MappedPDUs;
             if (MappedPDUs.Size > 0)
             {
-                uint count = 0;
+                uint index = 0;
                 uint MappedPDUsCount = 0;
 
-                while (count < MappedPDUs.Size)
+                while (index < MappedPDUs.Size)
                 {
-                    Editing.IMappedPDUReference temp = MappedPDUs.GetElement(count);
-                    if (data.removedObjects.Contains(temp))
+                    Editing.IMappedPDUReference mappedPDUReference = MappedPDUs.GetElement(index);
+                    if (data.removedObjects.Contains(mappedPDUReference))
                     {
-                        MappedPDUs.RemoveElement(temp);
+                        MappedPDUs.RemoveElement(mappedPDUReference);
                         continue;
                     }
 
-                    data.UpdateCurrentPath(temp, "MappedPDUs", MappedPDUsCount);
-                    PreVisit(temp);
-                    Visit(temp);
-                    PostVisit(temp);
+                    data.UpdateCurrentPath(mappedPDUReference, "MappedPDUs", MappedPDUsCount);
+                    PreVisit(mappedPDUReference);
+                    Visit(mappedPDUReference);
+                    PostVisit(mappedPDUReference);
                     if (data.isObjectIncomplete)
                     {
-                        data.AddRemovedObject(temp);
-                        MappedPDUs.RemoveElement(temp);
+                        data.AddRemovedObject(mappedPDUReference);
+                        MappedPDUs.RemoveElement(mappedPDUReference);
                         this.issues.Add(new ValidationIssue
                         {
                             Severity = SeverityLevel.Error,
                             Type = IssueType.Element_Missing,
                             Description = "Removed object " + data.currentObjectPath + " because its member '" + data.lastInvalidMember + "' is missing.",
-                            AffectedElements = new List<IFBModelObject> { temp }
+                            AffectedElements = new List<IFBModelObject> { mappedPDUReference }
                         });
                         data.isObjectIncomplete = false;
                     }
                     else
                     {
-                        count++;
+                        index++;
                     }
 
                     data.RestoreLastPath();
@@ -449,38 +449,38 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
             Editing.IEditableList<Editing.IContainedPDU> ContainedPdus = node.ContainedPdus;
             if (ContainedPdus.Size > 0)
             {
-                uint count = 0;
+                uint index = 0;
                 uint ContainedPdusCount = 0;
 
-                while (count < ContainedPdus.Size)
+                while (index < ContainedPdus.Size)
                 {
-                    Editing.IContainedPDU temp = ContainedPdus.GetElement(count);
-                    if (data.removedObjects.Contains(temp))
+                    Editing.IContainedPDU containedPDU = ContainedPdus.GetElement(index);
+                    if (data.removedObjects.Contains(containedPDU))
                     {
-                        ContainedPdus.RemoveElement(temp);
+                        ContainedPdus.RemoveElement(containedPDU);
                         continue;
                     }
 
-                    data.UpdateCurrentPath(temp, "ContainedPdus", ContainedPdusCount);
-                    PreVisit(temp);
-                    Visit(temp);
-                    PostVisit(temp);
+                    data.UpdateCurrentPath(containedPDU, "ContainedPdus", ContainedPdusCount);
+                    PreVisit(containedPDU);
+                    Visit(containedPDU);
+                    PostVisit(containedPDU);
                     if (data.isObjectIncomplete)
                     {
-                        data.AddRemovedObject(temp);
-                        ContainedPdus.RemoveElement(temp);
+                        data.AddRemovedObject(containedPDU);
+                        ContainedPdus.RemoveElement(containedPDU);
                         this.issues.Add(new ValidationIssue
                         {
                             Severity = SeverityLevel.Error,
                             Type = IssueType.Element_Missing,
                             Description = "Removed object " + data.currentObjectPath + " because its member '" + data.lastInvalidMember + "' is missing.",
-                            AffectedElements = new List<IFBModelObject> { temp }
+                            AffectedElements = new List<IFBModelObject> { containedPDU }
                         });
                         data.isObjectIncomplete = false;
                     }
                     else
                     {
-                        count++;
+                        index++;
                     }
 
                     data.RestoreLastPath();
@@ -498,38 +498,38 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
             Editing.IEditableList<Editing.IContainerPDU> ContainerPdus = node.ContainerPdus;
             if (ContainerPdus.Size > 0)
             {
-                uint count = 0;
+                uint index = 0;
                 uint ContainerPdusCount = 0;
 
-                while (count < ContainerPdus.Size)
+                while (index < ContainerPdus.Size)
                 {
-                    Editing.IContainerPDU temp = ContainerPdus.GetElement(count);
-                    if (data.removedObjects.Contains(temp))
+                    Editing.IContainerPDU containerPDU = ContainerPdus.GetElement(index);
+                    if (data.removedObjects.Contains(containerPDU))
                     {
-                        ContainerPdus.RemoveElement(temp);
+                        ContainerPdus.RemoveElement(containerPDU);
                         continue;
                     }
 
-                    data.UpdateCurrentPath(temp, "ContainerPdus", ContainerPdusCount);
-                    PreVisit(temp);
-                    Visit(temp);
-                    PostVisit(temp);
+                    data.UpdateCurrentPath(containerPDU, "ContainerPdus", ContainerPdusCount);
+                    PreVisit(containerPDU);
+                    Visit(containerPDU);
+                    PostVisit(containerPDU);
                     if (data.isObjectIncomplete)
                     {
-                        data.AddRemovedObject(temp);
-                        ContainerPdus.RemoveElement(temp);
+                        data.AddRemovedObject(containerPDU);
+                        ContainerPdus.RemoveElement(containerPDU);
                         this.issues.Add(new ValidationIssue
                         {
                             Severity = SeverityLevel.Error,
                             Type = IssueType.Element_Missing,
                             Description = "Removed object " + data.currentObjectPath + " because its member '" + data.lastInvalidMember + "' is missing.",
-                            AffectedElements = new List<IFBModelObject> { temp }
+                            AffectedElements = new List<IFBModelObject> { containerPDU }
                         });
                         data.isObjectIncomplete = false;
                     }
                     else
                     {
-                        count++;
+                        index++;
                     }
 
                     data.RestoreLastPath();
@@ -547,38 +547,38 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
             Editing.IEditableList<Editing.IMappedPDU> MappedPDUs = node.MappedPDUs;
             if (MappedPDUs.Size > 0)
             {
-                uint count = 0;
+                uint index = 0;
                 uint MappedPDUsCount = 0;
 
-                while (count < MappedPDUs.Size)
+                while (index < MappedPDUs.Size)
                 {
-                    Editing.IMappedPDU temp = MappedPDUs.GetElement(count);
-                    if (data.removedObjects.Contains(temp))
+                    Editing.IMappedPDU mappedPDU = MappedPDUs.GetElement(index);
+                    if (data.removedObjects.Contains(mappedPDU))
                     {
-                        MappedPDUs.RemoveElement(temp);
+                        MappedPDUs.RemoveElement(mappedPDU);
                         continue;
                     }
 
-                    data.UpdateCurrentPath(temp, "MappedPDUs", MappedPDUsCount);
-                    PreVisit(temp);
-                    Visit(temp);
-                    PostVisit(temp);
+                    data.UpdateCurrentPath(mappedPDU, "MappedPDUs", MappedPDUsCount);
+                    PreVisit(mappedPDU);
+                    Visit(mappedPDU);
+                    PostVisit(mappedPDU);
                     if (data.isObjectIncomplete)
                     {
-                        data.AddRemovedObject(temp);
-                        MappedPDUs.RemoveElement(temp);
+                        data.AddRemovedObject(mappedPDU);
+                        MappedPDUs.RemoveElement(mappedPDU);
                         this.issues.Add(new ValidationIssue
                         {
                             Severity = SeverityLevel.Error,
                             Type = IssueType.Element_Missing,
                             Description = "Removed object " + data.currentObjectPath + " because its member '" + data.lastInvalidMember + "' is missing.",
-                            AffectedElements = new List<IFBModelObject> { temp }
+                            AffectedElements = new List<IFBModelObject> { mappedPDU }
                         });
                         data.isObjectIncomplete = false;
                     }
                     else
                     {
-                        count++;
+                        index++;
                     }
 
                     data.RestoreLastPath();
@@ -653,40 +653,40 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
             Editing.IEditableList<Editing.ICANFrame> CANFrameBindings = node.CANFrameBindings;
             if (CANFrameBindings.Size > 0)
             {
-                uint count = 0;
+                uint index = 0;
                 uint CANFrameBindingsCount = 0;
 
                 // The same removal-aware loop as in the other lists: the index advances only when
                 // the frame is kept.
-                while (count < CANFrameBindings.Size)
+                while (index < CANFrameBindings.Size)
                 {
-                    Editing.ICANFrame temp = CANFrameBindings.GetElement(count);
-                    if (data.removedObjects.Contains(temp))
+                    Editing.ICANFrame frame = CANFrameBindings.GetElement(index);
+                    if (data.removedObjects.Contains(frame))
                     {
-                        CANFrameBindings.RemoveElement(temp);
+                        CANFrameBindings.RemoveElement(frame);
                         continue;
                     }
 
-                    data.UpdateCurrentPath(temp, "CANFrameBindings", CANFrameBindingsCount);
-                    PreVisit(temp);
-                    Visit(temp);
-                    PostVisit(temp);
+                    data.UpdateCurrentPath(frame, "CANFrameBindings", CANFrameBindingsCount);
+                    PreVisit(frame);
+                    Visit(frame);
+                    PostVisit(frame);
                     if (data.isObjectIncomplete)
                     {
-                        data.AddRemovedObject(temp);
-                        CANFrameBindings.RemoveElement(temp);
+                        data.AddRemovedObject(frame);
+                        CANFrameBindings.RemoveElement(frame);
                         this.issues.Add(new ValidationIssue
                         {
                             Severity = SeverityLevel.Error,
                             Type = IssueType.Element_Missing,
                             Description = "Removed object " + data.currentObjectPath + " because its member '" + data.lastInvalidMember + "' is missing.",
-                            AffectedElements = new List<IFBModelObject> { temp }
+                            AffectedElements = new List<IFBModelObject> { frame }
                         });
                         data.isObjectIncomplete = false;
                     }
                     else
                     {
-                        count++;
+                        index++;
                     }
 
                     data.RestoreLastPath();
