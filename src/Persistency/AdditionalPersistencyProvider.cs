@@ -180,8 +180,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
         {
           // Resolve reports an unresolved path into issues under the label "Property 'PDU'". The
           // property is assigned whatever Resolve returns.
-          IPDUFEP node108 = objectFromPath.Resolve<IPDUFEP>(pDUPropertyPath, node1, "Property 'PDU'", issues);
-          node1.PDU = node108;
+          node1.PDU = objectFromPath.Resolve<IPDUFEP>(pDUPropertyPath, node1, "Property 'PDU'", issues);
         });
       };
       loadPropertyActions["IContainedPDU"]["PDU"] = propertyAction0;
@@ -195,8 +194,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
         // The parsed value is assigned whether or not the attribute exists. What a missing or
         // non-numeric attribute turns into is decided by ParseAttribute, which also records any
         // issue.
-        var node111 =  element1.ParseAttribute<int>("TxPduTrigger", null, issues);
-        node2.TxPduTrigger = node111;
+        node2.TxPduTrigger = element1.ParseAttribute<int>("TxPduTrigger", null, issues);
       };
       loadPropertyActions["IContainedPDU"]["TxPduTrigger"] = propertyAction1;
       Action<XElement, IFBModelObject> propertyAction2 = delegate(XElement element1, IFBModelObject nodeObject) {
@@ -206,8 +204,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected IContainedPDU", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node112 =  element1.ParseAttribute<int>("TxPduSendTimeout", null, issues);
-        node3.TxPduSendTimeout = node112;
+        node3.TxPduSendTimeout = element1.ParseAttribute<int>("TxPduSendTimeout", null, issues);
       };
       loadPropertyActions["IContainedPDU"]["TxPduSendTimeout"] = propertyAction2;
       Action<XElement, IFBModelObject> propertyAction3 = delegate(XElement element1, IFBModelObject nodeObject) {
@@ -217,8 +214,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected IContainedPDU", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node113 =  element1.ParseAttribute<int>("LongHeader", null, issues);
-        node4.LongHeader = node113;
+        node4.LongHeader = element1.ParseAttribute<int>("LongHeader", null, issues);
       };
       loadPropertyActions["IContainedPDU"]["LongHeader"] = propertyAction3;
       Action<XElement, IFBModelObject> propertyAction4 = delegate(XElement element1, IFBModelObject nodeObject) {
@@ -228,8 +224,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected IContainedPDU", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node114 =  element1.ParseAttribute<int>("ShortHeader", null, issues);
-        node5.ShortHeader = node114;
+        node5.ShortHeader = element1.ParseAttribute<int>("ShortHeader", null, issues);
       };
       loadPropertyActions["IContainedPDU"]["ShortHeader"] = propertyAction4;
       if (!loadPropertyActions.ContainsKey("IContainerPDU"))
@@ -243,8 +238,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected IContainerPDU", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node115 =  element1.ParseAttribute<int>("HeaderSize", null, issues);
-        node6.HeaderSize = node115;
+        node6.HeaderSize = element1.ParseAttribute<int>("HeaderSize", null, issues);
       };
       loadPropertyActions["IContainerPDU"]["HeaderSize"] = propertyAction5;
       Action<XElement, IFBModelObject> propertyAction6 = delegate(XElement element1, IFBModelObject nodeObject) {
@@ -254,8 +248,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected IContainerPDU", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node116 =  element1.ParseAttribute<int>("TxTriggerMode", null, issues);
-        node7.TxTriggerMode = node116;
+        node7.TxTriggerMode = element1.ParseAttribute<int>("TxTriggerMode", null, issues);
       };
       loadPropertyActions["IContainerPDU"]["TxTriggerMode"] = propertyAction6;
       Action<XElement, IFBModelObject> propertyAction7 = delegate(XElement element1, IFBModelObject nodeObject) {
@@ -265,8 +258,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected IContainerPDU", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node117 =  element1.ParseAttribute<int>("TxFirstPduTrigger", null, issues);
-        node8.TxFirstPduTrigger = node117;
+        node8.TxFirstPduTrigger = element1.ParseAttribute<int>("TxFirstPduTrigger", null, issues);
       };
       loadPropertyActions["IContainerPDU"]["TxFirstPduTrigger"] = propertyAction7;
       Action<XElement, IFBModelObject> propertyAction8 = delegate(XElement element1, IFBModelObject nodeObject) {
@@ -276,8 +268,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected IContainerPDU", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node118 =  element1.ParseAttribute<int>("TxSizeThreshold", null, issues);
-        node9.TxSizeThreshold = node118;
+        node9.TxSizeThreshold = element1.ParseAttribute<int>("TxSizeThreshold", null, issues);
       };
       loadPropertyActions["IContainerPDU"]["TxSizeThreshold"] = propertyAction8;
       Action<XElement, IFBModelObject> propertyAction9 = delegate(XElement element1, IFBModelObject nodeObject) {
@@ -287,8 +278,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected IContainerPDU", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node119 =  element1.ParseAttribute<int>("TxSendTimeout", null, issues);
-        node10.TxSendTimeout = node119;
+        node10.TxSendTimeout = element1.ParseAttribute<int>("TxSendTimeout", null, issues);
       };
       loadPropertyActions["IContainerPDU"]["TxSendTimeout"] = propertyAction9;
       Action<XElement, IFBModelObject> propertyAction10 = delegate(XElement element1, IFBModelObject nodeObject) {
@@ -298,8 +288,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected IContainerPDU", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node120 =  element1.ParseAttribute<int>("TxConfirmationTimeout", null, issues);
-        node11.TxConfirmationTimeout = node120;
+        node11.TxConfirmationTimeout = element1.ParseAttribute<int>("TxConfirmationTimeout", null, issues);
       };
       loadPropertyActions["IContainerPDU"]["TxConfirmationTimeout"] = propertyAction10;
       Action<XElement, IFBModelObject> propertyAction11 = delegate(XElement element1, IFBModelObject nodeObject) {
@@ -309,8 +298,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected IContainerPDU", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node121 =  element1.ParseAttribute<int>("QueueSize", null, issues);
-        node12.QueueSize = node121;
+        node12.QueueSize = element1.ParseAttribute<int>("QueueSize", null, issues);
       };
       loadPropertyActions["IContainerPDU"]["QueueSize"] = propertyAction11;
       Action<XElement, IFBModelObject> propertyAction12 = delegate(XElement element1, IFBModelObject nodeObject) {
@@ -322,8 +310,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
         }
         // ContainerName is read as a string. The writer leaves the attribute out when the value is
         // null or empty, so an empty name and a missing one load the same way.
-        var node122 =  element1.ParseAttribute<string>("ContainerName", null, issues);
-        node13.ContainerName = node122;
+        node13.ContainerName = element1.ParseAttribute<string>("ContainerName", null, issues);
       };
       loadPropertyActions["IContainerPDU"]["ContainerName"] = propertyAction12;
       Action<XElement, IFBModelObject> propertyAction13 = delegate(XElement element1, IFBModelObject nodeObject) {
@@ -333,8 +320,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected IContainerPDU", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node123 =  element1.ParseAttribute<int>("Length", null, issues);
-        node14.Length = node123;
+        node14.Length = element1.ParseAttribute<int>("Length", null, issues);
       };
       loadPropertyActions["IContainerPDU"]["Length"] = propertyAction13;
       Action<XElement, IFBModelObject> propertyAction14 = delegate(XElement element1, IFBModelObject nodeObject) {
@@ -344,8 +330,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected IContainerPDU", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node124 =  element1.ParseAttribute<int>("RxAcceptContainedPDU", null, issues);
-        node15.RxAcceptContainedPDU = node124;
+        node15.RxAcceptContainedPDU = element1.ParseAttribute<int>("RxAcceptContainedPDU", null, issues);
       };
       loadPropertyActions["IContainerPDU"]["RxAcceptContainedPDU"] = propertyAction14;
       Action<XElement, IFBModelObject> propertyAction15 = delegate(XElement element1, IFBModelObject nodeObject) {
@@ -396,8 +381,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
         var pDUPropertyPath = element1.ParseAttribute<string>("PDU", issues);
         actions.Add(delegate ()
         {
-          IPDUFEP node127 = objectFromPath.Resolve<IPDUFEP>(pDUPropertyPath, node17, "Property 'PDU'", issues);
-          node17.PDU = node127;
+          node17.PDU = objectFromPath.Resolve<IPDUFEP>(pDUPropertyPath, node17, "Property 'PDU'", issues);
         });
       };
       loadPropertyActions["IMappedPDU"]["PDU"] = propertyAction16;
@@ -413,8 +397,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
         var containerPDUPropertyPath = element1.ParseAttribute<string>("ContainerPDU", issues);
         actions.Add(delegate ()
         {
-          IContainerPDU node129 = objectFromPath.Resolve<IContainerPDU>(containerPDUPropertyPath, node18, "Property 'ContainerPDU'", issues);
-          node18.ContainerPDU = node129;
+          node18.ContainerPDU = objectFromPath.Resolve<IContainerPDU>(containerPDUPropertyPath, node18, "Property 'ContainerPDU'", issues);
         });
       };
       loadPropertyActions["IMappedPDU"]["ContainerPDU"] = propertyAction17;
@@ -425,8 +408,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected IMappedPDU", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node130 =  element1.ParseAttribute<int>("Offset", null, issues);
-        node19.Offset = node130;
+        node19.Offset = element1.ParseAttribute<int>("Offset", null, issues);
       };
       loadPropertyActions["IMappedPDU"]["Offset"] = propertyAction18;
       Action<XElement, IFBModelObject> propertyAction19 = delegate(XElement element1, IFBModelObject nodeObject) {
@@ -436,8 +418,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected IMappedPDU", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node131 =  element1.ParseAttribute<int>("UpdateBitPosition", null, issues);
-        node20.UpdateBitPosition = node131;
+        node20.UpdateBitPosition = element1.ParseAttribute<int>("UpdateBitPosition", null, issues);
       };
       loadPropertyActions["IMappedPDU"]["UpdateBitPosition"] = propertyAction19;
       if (!loadPropertyActions.ContainsKey("ICANBitTiming"))
@@ -451,8 +432,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected ICANBitTiming", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node132 =  element1.ParseAttribute<int>("TSEG1", null, issues);
-        node21.TSEG1 = node132;
+        node21.TSEG1 = element1.ParseAttribute<int>("TSEG1", null, issues);
       };
       loadPropertyActions["ICANBitTiming"]["TSEG1"] = propertyAction20;
       Action<XElement, IFBModelObject> propertyAction21 = delegate(XElement element1, IFBModelObject nodeObject) {
@@ -462,8 +442,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected ICANBitTiming", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node133 =  element1.ParseAttribute<int>("TSEG2", null, issues);
-        node22.TSEG2 = node133;
+        node22.TSEG2 = element1.ParseAttribute<int>("TSEG2", null, issues);
       };
       loadPropertyActions["ICANBitTiming"]["TSEG2"] = propertyAction21;
       Action<XElement, IFBModelObject> propertyAction22 = delegate(XElement element1, IFBModelObject nodeObject) {
@@ -473,8 +452,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected ICANBitTiming", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node134 =  element1.ParseAttribute<int>("SJW", null, issues);
-        node23.SJW = node134;
+        node23.SJW = element1.ParseAttribute<int>("SJW", null, issues);
       };
       loadPropertyActions["ICANBitTiming"]["SJW"] = propertyAction22;
       Action<XElement, IFBModelObject> propertyAction23 = delegate(XElement element1, IFBModelObject nodeObject) {
@@ -484,8 +462,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected ICANBitTiming", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node135 =  element1.ParseAttribute<int>("QuarzFrequency", null, issues);
-        node24.QuarzFrequency = node135;
+        node24.QuarzFrequency = element1.ParseAttribute<int>("QuarzFrequency", null, issues);
       };
       loadPropertyActions["ICANBitTiming"]["QuarzFrequency"] = propertyAction23;
       if (!loadPropertyActions.ContainsKey("ICANChannelBitTiming"))
@@ -499,8 +476,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected ICANChannelBitTiming", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node136 =  element1.ParseAttribute<string>("Namespace", null, issues);
-        node25.Namespace = node136;
+        node25.Namespace = element1.ParseAttribute<string>("Namespace", null, issues);
       };
       loadPropertyActions["ICANChannelBitTiming"]["Namespace"] = propertyAction24;
       Action<XElement, IFBModelObject> propertyAction25 = delegate(XElement element1, IFBModelObject nodeObject) {
@@ -570,8 +546,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
         var mappedPDUPropertyPath = element1.ParseAttribute<string>("MappedPDU", issues);
         actions.Add(delegate ()
         {
-          IMappedPDU node147 = objectFromPath.Resolve<IMappedPDU>(mappedPDUPropertyPath, node28, "Property 'MappedPDU'", issues);
-          node28.MappedPDU = node147;
+          node28.MappedPDU = objectFromPath.Resolve<IMappedPDU>(mappedPDUPropertyPath, node28, "Property 'MappedPDU'", issues);
         });
       };
       loadPropertyActions["IMappedPDUReference"]["MappedPDU"] = propertyAction27;
@@ -587,8 +562,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           return;
         }
         // Frame IDs are parsed as uint, matching the unsigned value written by Visit(ICANFrame).
-        var node148 =  element1.ParseAttribute<uint>("ID", null, issues);
-        node29.ID = node148;
+        node29.ID = element1.ParseAttribute<uint>("ID", null, issues);
       };
       loadPropertyActions["ICANFrame"]["ID"] = propertyAction28;
       Action<XElement, IFBModelObject> propertyAction29 = delegate(XElement element1, IFBModelObject nodeObject) {
@@ -624,8 +598,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected ICANFrame", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node150 =  element1.ParseAttribute<string>("FrameName", null, issues);
-        node31.FrameName = node150;
+        node31.FrameName = element1.ParseAttribute<string>("FrameName", null, issues);
       };
       loadPropertyActions["ICANFrame"]["FrameName"] = propertyAction30;
       Action<XElement, IFBModelObject> propertyAction31 = delegate(XElement element1, IFBModelObject nodeObject) {
@@ -635,8 +608,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected ICANFrame", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node151 =  element1.ParseAttribute<int>("Length", null, issues);
-        node32.Length = node151;
+        node32.Length = element1.ParseAttribute<int>("Length", null, issues);
       };
       loadPropertyActions["ICANFrame"]["Length"] = propertyAction31;
       Action<XElement, IFBModelObject> propertyAction32 = delegate(XElement element1, IFBModelObject nodeObject) {
@@ -646,8 +618,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected ICANFrame", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node152 =  element1.ParseAttribute<int>("FDF", null, issues);
-        node33.FDF = node152;
+        node33.FDF = element1.ParseAttribute<int>("FDF", null, issues);
       };
       loadPropertyActions["ICANFrame"]["FDF"] = propertyAction32;
       Action<XElement, IFBModelObject> propertyAction33 = delegate(XElement element1, IFBModelObject nodeObject) {
@@ -657,8 +628,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected ICANFrame", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node153 =  element1.ParseAttribute<int>("BRS", null, issues);
-        node34.BRS = node153;
+        node34.BRS = element1.ParseAttribute<int>("BRS", null, issues);
       };
       loadPropertyActions["ICANFrame"]["BRS"] = propertyAction33;
       if (!loadPropertyActions.ContainsKey("ICommonCoreApi"))
@@ -672,8 +642,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.InvalidXmlAttributePathStructure, Description = "Element is not of correct type for its path, expected ICommonCoreApi", AffectedElements = new List<IFBModelObject>() { nodeObject } });
           return;
         }
-        var node154 =  element1.ParseAttribute<uint>("ID", null, issues);
-        node35.ID = node154;
+        node35.ID = element1.ParseAttribute<uint>("ID", null, issues);
       };
       loadPropertyActions["ICommonCoreApi"]["ID"] = propertyAction34;
       Action<XElement, IFBModelObject> propertyAction35 = delegate(XElement element1, IFBModelObject nodeObject) {
