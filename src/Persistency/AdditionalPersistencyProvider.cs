@@ -782,11 +782,11 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
     /// </summary>
     public void Parse(IContainedPDU node, XElement element)
     {
-      var propertyAction0 = loadPropertyActions["IContainedPDU"]["PDU"]; propertyAction0(element, node);
-      var propertyAction1 = loadPropertyActions["IContainedPDU"]["TxPduTrigger"]; propertyAction1(element, node);
-      var propertyAction2 = loadPropertyActions["IContainedPDU"]["TxPduSendTimeout"]; propertyAction2(element, node);
-      var propertyAction3 = loadPropertyActions["IContainedPDU"]["LongHeader"]; propertyAction3(element, node);
-      var propertyAction4 = loadPropertyActions["IContainedPDU"]["ShortHeader"]; propertyAction4(element, node);
+      loadPropertyActions["IContainedPDU"]["PDU"](element, node);
+      loadPropertyActions["IContainedPDU"]["TxPduTrigger"](element, node);
+      loadPropertyActions["IContainedPDU"]["TxPduSendTimeout"](element, node);
+      loadPropertyActions["IContainedPDU"]["LongHeader"](element, node);
+      loadPropertyActions["IContainedPDU"]["ShortHeader"](element, node);
       LoadFunctionBusObjectProperties(node, element);
       // Name and Comment are listed because LoadFunctionBusObjectProperties reads them. Any new
       // attribute has to be added here and in Visit, or it will be reported as unknown.
@@ -795,17 +795,17 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
     }
     public void Parse(IContainerPDU node, XElement element)
     {
-      var propertyAction5 = loadPropertyActions["IContainerPDU"]["HeaderSize"]; propertyAction5(element, node);
-      var propertyAction6 = loadPropertyActions["IContainerPDU"]["TxTriggerMode"]; propertyAction6(element, node);
-      var propertyAction7 = loadPropertyActions["IContainerPDU"]["TxFirstPduTrigger"]; propertyAction7(element, node);
-      var propertyAction8 = loadPropertyActions["IContainerPDU"]["TxSizeThreshold"]; propertyAction8(element, node);
-      var propertyAction9 = loadPropertyActions["IContainerPDU"]["TxSendTimeout"]; propertyAction9(element, node);
-      var propertyAction10 = loadPropertyActions["IContainerPDU"]["TxConfirmationTimeout"]; propertyAction10(element, node);
-      var propertyAction11 = loadPropertyActions["IContainerPDU"]["QueueSize"]; propertyAction11(element, node);
-      var propertyAction12 = loadPropertyActions["IContainerPDU"]["ContainerName"]; propertyAction12(element, node);
-      var propertyAction13 = loadPropertyActions["IContainerPDU"]["Length"]; propertyAction13(element, node);
-      var propertyAction14 = loadPropertyActions["IContainerPDU"]["RxAcceptContainedPDU"]; propertyAction14(element, node);
-      var propertyAction15 = loadPropertyActions["IContainerPDU"]["ContainedPDUs"]; propertyAction15(element, node);
+      loadPropertyActions["IContainerPDU"]["HeaderSize"](element, node);
+      loadPropertyActions["IContainerPDU"]["TxTriggerMode"](element, node);
+      loadPropertyActions["IContainerPDU"]["TxFirstPduTrigger"](element, node);
+      loadPropertyActions["IContainerPDU"]["TxSizeThreshold"](element, node);
+      loadPropertyActions["IContainerPDU"]["TxSendTimeout"](element, node);
+      loadPropertyActions["IContainerPDU"]["TxConfirmationTimeout"](element, node);
+      loadPropertyActions["IContainerPDU"]["QueueSize"](element, node);
+      loadPropertyActions["IContainerPDU"]["ContainerName"](element, node);
+      loadPropertyActions["IContainerPDU"]["Length"](element, node);
+      loadPropertyActions["IContainerPDU"]["RxAcceptContainedPDU"](element, node);
+      loadPropertyActions["IContainerPDU"]["ContainedPDUs"](element, node);
       LoadFunctionBusObjectProperties(node, element);
       var knownAttributesForElement = new String[] { "HeaderSize", "TxTriggerMode", "TxFirstPduTrigger", "TxSizeThreshold", "TxSendTimeout", "TxConfirmationTimeout", "QueueSize", "ContainerName", "Length", "RxAcceptContainedPDU", "Name", "Comment" };
       issues.AddRange(element.YieldIssuesForUnknownAttributes(node, knownAttributesForElement));
@@ -816,29 +816,29 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
     }
     public void Parse(IMappedPDU node, XElement element)
     {
-      var propertyAction16 = loadPropertyActions["IMappedPDU"]["PDU"]; propertyAction16(element, node);
-      var propertyAction17 = loadPropertyActions["IMappedPDU"]["ContainerPDU"]; propertyAction17(element, node);
-      var propertyAction18 = loadPropertyActions["IMappedPDU"]["Offset"]; propertyAction18(element, node);
-      var propertyAction19 = loadPropertyActions["IMappedPDU"]["UpdateBitPosition"]; propertyAction19(element, node);
+      loadPropertyActions["IMappedPDU"]["PDU"](element, node);
+      loadPropertyActions["IMappedPDU"]["ContainerPDU"](element, node);
+      loadPropertyActions["IMappedPDU"]["Offset"](element, node);
+      loadPropertyActions["IMappedPDU"]["UpdateBitPosition"](element, node);
       LoadFunctionBusObjectProperties(node, element);
       var knownAttributesForElement = new String[] { "PDU", "ContainerPDU", "Offset", "UpdateBitPosition", "Name", "Comment" };
       issues.AddRange(element.YieldIssuesForUnknownAttributes(node, knownAttributesForElement));
     }
     public void Parse(ICANBitTiming node, XElement element)
     {
-      var propertyAction20 = loadPropertyActions["ICANBitTiming"]["TSEG1"]; propertyAction20(element, node);
-      var propertyAction21 = loadPropertyActions["ICANBitTiming"]["TSEG2"]; propertyAction21(element, node);
-      var propertyAction22 = loadPropertyActions["ICANBitTiming"]["SJW"]; propertyAction22(element, node);
-      var propertyAction23 = loadPropertyActions["ICANBitTiming"]["QuarzFrequency"]; propertyAction23(element, node);
+      loadPropertyActions["ICANBitTiming"]["TSEG1"](element, node);
+      loadPropertyActions["ICANBitTiming"]["TSEG2"](element, node);
+      loadPropertyActions["ICANBitTiming"]["SJW"](element, node);
+      loadPropertyActions["ICANBitTiming"]["QuarzFrequency"](element, node);
       LoadFunctionBusObjectProperties(node, element);
       var knownAttributesForElement = new String[] { "TSEG1", "TSEG2", "SJW", "QuarzFrequency", "Name", "Comment" };
       issues.AddRange(element.YieldIssuesForUnknownAttributes(node, knownAttributesForElement));
     }
     public void Parse(ICANChannelBitTiming node, XElement element)
     {
-      var propertyAction24 = loadPropertyActions["ICANChannelBitTiming"]["Namespace"]; propertyAction24(element, node);
-      var propertyAction25 = loadPropertyActions["ICANChannelBitTiming"]["ArbitrationPhase"]; propertyAction25(element, node);
-      var propertyAction26 = loadPropertyActions["ICANChannelBitTiming"]["DataPhase"]; propertyAction26(element, node);
+      loadPropertyActions["ICANChannelBitTiming"]["Namespace"](element, node);
+      loadPropertyActions["ICANChannelBitTiming"]["ArbitrationPhase"](element, node);
+      loadPropertyActions["ICANChannelBitTiming"]["DataPhase"](element, node);
       LoadFunctionBusObjectProperties(node, element);
       var knownAttributesForElement = new String[] { "Namespace", "Name", "Comment" };
       issues.AddRange(element.YieldIssuesForUnknownAttributes(node, knownAttributesForElement));
@@ -849,21 +849,21 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
     }
     public void Parse(IMappedPDUReference node, XElement element)
     {
-      var propertyAction27 = loadPropertyActions["IMappedPDUReference"]["MappedPDU"]; propertyAction27(element, node);
+      loadPropertyActions["IMappedPDUReference"]["MappedPDU"](element, node);
       LoadFunctionBusObjectProperties(node, element);
       var knownAttributesForElement = new String[] { "MappedPDU", "Name", "Comment" };
       issues.AddRange(element.YieldIssuesForUnknownAttributes(node, knownAttributesForElement));
     }
     public void Parse(ICANFrame node, XElement element)
     {
-      var propertyAction28 = loadPropertyActions["ICANFrame"]["ID"]; propertyAction28(element, node);
+      loadPropertyActions["ICANFrame"]["ID"](element, node);
       // The order of these calls does not affect the result, because each delegate reads from the
       // element independently.
-      var propertyAction29 = loadPropertyActions["ICANFrame"]["MappedPDUs"]; propertyAction29(element, node);
-      var propertyAction30 = loadPropertyActions["ICANFrame"]["FrameName"]; propertyAction30(element, node);
-      var propertyAction31 = loadPropertyActions["ICANFrame"]["Length"]; propertyAction31(element, node);
-      var propertyAction32 = loadPropertyActions["ICANFrame"]["FDF"]; propertyAction32(element, node);
-      var propertyAction33 = loadPropertyActions["ICANFrame"]["BRS"]; propertyAction33(element, node);
+      loadPropertyActions["ICANFrame"]["MappedPDUs"](element, node);
+      loadPropertyActions["ICANFrame"]["FrameName"](element, node);
+      loadPropertyActions["ICANFrame"]["Length"](element, node);
+      loadPropertyActions["ICANFrame"]["FDF"](element, node);
+      loadPropertyActions["ICANFrame"]["BRS"](element, node);
       LoadFunctionBusObjectProperties(node, element);
       var knownAttributesForElement = new String[] { "ID", "FrameName", "Length", "FDF", "BRS", "Name", "Comment" };
       issues.AddRange(element.YieldIssuesForUnknownAttributes(node, knownAttributesForElement));
@@ -872,10 +872,10 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
     }
     public void Parse(ICommonCoreApi node, XElement element)
     {
-      var propertyAction34 = loadPropertyActions["ICommonCoreApi"]["ID"]; propertyAction34(element, node);
-      var propertyAction35 = loadPropertyActions["ICommonCoreApi"]["ContainedPdus"]; propertyAction35(element, node);
-      var propertyAction36 = loadPropertyActions["ICommonCoreApi"]["ContainerPdus"]; propertyAction36(element, node);
-      var propertyAction37 = loadPropertyActions["ICommonCoreApi"]["MappedPDUs"]; propertyAction37(element, node);
+      loadPropertyActions["ICommonCoreApi"]["ID"](element, node);
+      loadPropertyActions["ICommonCoreApi"]["ContainedPdus"](element, node);
+      loadPropertyActions["ICommonCoreApi"]["ContainerPdus"](element, node);
+      loadPropertyActions["ICommonCoreApi"]["MappedPDUs"](element, node);
       LoadFunctionBusObjectProperties(node, element);
       var knownAttributesForElement = new String[] { "ID", "Name", "Comment" };
       issues.AddRange(element.YieldIssuesForUnknownAttributes(node, knownAttributesForElement));
@@ -892,8 +892,8 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
       // file.
       node.ProviderType = ProviderType;
       node.Part = part;
-      var propertyAction38 = loadPropertyActions["ICANBindingApi"]["CommonCore"]; propertyAction38(element, node);
-      var propertyAction39 = loadPropertyActions["ICANBindingApi"]["CANFrameBindings"]; propertyAction39(element, node);
+      loadPropertyActions["ICANBindingApi"]["CommonCore"](element, node);
+      loadPropertyActions["ICANBindingApi"]["CANFrameBindings"](element, node);
       // Provider and Creator are accepted so that they raise no unknown-attribute issue, but this
       // method does not read them.
       var knownAttributesForElement = new String[] { "Provider", "Creator" };
