@@ -973,36 +973,25 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.PersistencyDataLoss, Description = node.ObjectName() + ": A cross reference cannot be persisted, because the target object does not have a path. Information is irrevocably lost.", AffectedElements = new List<IFBModelObject>() { propertyValue0, node } });
         }
       }
-      var propertyValue1 = node.TxPduTrigger;
       // ToInvariantString keeps numbers culture-independent so that ParseAttribute can read them
       // back on any machine.
-      xmlWriter.WriteAttributeString("TxPduTrigger", propertyValue1.ToInvariantString());
-      var propertyValue2 = node.TxPduSendTimeout;
-      xmlWriter.WriteAttributeString("TxPduSendTimeout", propertyValue2.ToInvariantString());
-      var propertyValue3 = node.LongHeader;
-      xmlWriter.WriteAttributeString("LongHeader", propertyValue3.ToInvariantString());
-      var propertyValue4 = node.ShortHeader;
-      xmlWriter.WriteAttributeString("ShortHeader", propertyValue4.ToInvariantString());
+      xmlWriter.WriteAttributeString("TxPduTrigger", node.TxPduTrigger.ToInvariantString());
+      xmlWriter.WriteAttributeString("TxPduSendTimeout", node.TxPduSendTimeout.ToInvariantString());
+      xmlWriter.WriteAttributeString("LongHeader", node.LongHeader.ToInvariantString());
+      xmlWriter.WriteAttributeString("ShortHeader", node.ShortHeader.ToInvariantString());
       WriteFunctionBusObjectProperties(node, xmlWriter);
       xmlWriter.WriteEndElement();
     }
     public void Visit(IContainerPDU node, XmlWriter xmlWriter)
     {
       xmlWriter.WriteStartElement("ContainerPDU");
-      var propertyValue5 = node.HeaderSize;
-      xmlWriter.WriteAttributeString("HeaderSize", propertyValue5.ToInvariantString());
-      var propertyValue6 = node.TxTriggerMode;
-      xmlWriter.WriteAttributeString("TxTriggerMode", propertyValue6.ToInvariantString());
-      var propertyValue7 = node.TxFirstPduTrigger;
-      xmlWriter.WriteAttributeString("TxFirstPduTrigger", propertyValue7.ToInvariantString());
-      var propertyValue8 = node.TxSizeThreshold;
-      xmlWriter.WriteAttributeString("TxSizeThreshold", propertyValue8.ToInvariantString());
-      var propertyValue9 = node.TxSendTimeout;
-      xmlWriter.WriteAttributeString("TxSendTimeout", propertyValue9.ToInvariantString());
-      var propertyValue10 = node.TxConfirmationTimeout;
-      xmlWriter.WriteAttributeString("TxConfirmationTimeout", propertyValue10.ToInvariantString());
-      var propertyValue11 = node.QueueSize;
-      xmlWriter.WriteAttributeString("QueueSize", propertyValue11.ToInvariantString());
+      xmlWriter.WriteAttributeString("HeaderSize", node.HeaderSize.ToInvariantString());
+      xmlWriter.WriteAttributeString("TxTriggerMode", node.TxTriggerMode.ToInvariantString());
+      xmlWriter.WriteAttributeString("TxFirstPduTrigger", node.TxFirstPduTrigger.ToInvariantString());
+      xmlWriter.WriteAttributeString("TxSizeThreshold", node.TxSizeThreshold.ToInvariantString());
+      xmlWriter.WriteAttributeString("TxSendTimeout", node.TxSendTimeout.ToInvariantString());
+      xmlWriter.WriteAttributeString("TxConfirmationTimeout", node.TxConfirmationTimeout.ToInvariantString());
+      xmlWriter.WriteAttributeString("QueueSize", node.QueueSize.ToInvariantString());
       var propertyValue12 = node.ContainerName;
       // Null and empty are both left out. Reloading gives whatever ParseAttribute returns for a
       // missing attribute.
@@ -1010,10 +999,8 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
       {
         xmlWriter.WriteAttributeString("ContainerName", propertyValue12.ToInvariantString());
       }
-      var propertyValue13 = node.Length;
-      xmlWriter.WriteAttributeString("Length", propertyValue13.ToInvariantString());
-      var propertyValue14 = node.RxAcceptContainedPDU;
-      xmlWriter.WriteAttributeString("RxAcceptContainedPDU", propertyValue14.ToInvariantString());
+      xmlWriter.WriteAttributeString("Length", node.Length.ToInvariantString());
+      xmlWriter.WriteAttributeString("RxAcceptContainedPDU", node.RxAcceptContainedPDU.ToInvariantString());
       // Name and Comment are attributes, so they must be written before the ContainedPDUs child
       // element opens.
       WriteFunctionBusObjectProperties(node, xmlWriter);
@@ -1063,24 +1050,18 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           issues.Add(new ValidationIssue() { Severity = SeverityLevel.Warning, Type = IssueType.PersistencyDataLoss, Description = node.ObjectName() + ": A cross reference cannot be persisted, because the target object does not have a path. Information is irrevocably lost.", AffectedElements = new List<IFBModelObject>() { propertyValue16, node } });
         }
       }
-      var propertyValue17 = node.Offset;
-      xmlWriter.WriteAttributeString("Offset", propertyValue17.ToInvariantString());
-      var propertyValue18 = node.UpdateBitPosition;
-      xmlWriter.WriteAttributeString("UpdateBitPosition", propertyValue18.ToInvariantString());
+      xmlWriter.WriteAttributeString("Offset", node.Offset.ToInvariantString());
+      xmlWriter.WriteAttributeString("UpdateBitPosition", node.UpdateBitPosition.ToInvariantString());
       WriteFunctionBusObjectProperties(node, xmlWriter);
       xmlWriter.WriteEndElement();
     }
     public void Visit(ICANBitTiming node, XmlWriter xmlWriter)
     {
       xmlWriter.WriteStartElement("CANBitTiming");
-      var propertyValue19 = node.TSEG1;
-      xmlWriter.WriteAttributeString("TSEG1", propertyValue19.ToInvariantString());
-      var propertyValue20 = node.TSEG2;
-      xmlWriter.WriteAttributeString("TSEG2", propertyValue20.ToInvariantString());
-      var propertyValue21 = node.SJW;
-      xmlWriter.WriteAttributeString("SJW", propertyValue21.ToInvariantString());
-      var propertyValue22 = node.QuarzFrequency;
-      xmlWriter.WriteAttributeString("QuarzFrequency", propertyValue22.ToInvariantString());
+      xmlWriter.WriteAttributeString("TSEG1", node.TSEG1.ToInvariantString());
+      xmlWriter.WriteAttributeString("TSEG2", node.TSEG2.ToInvariantString());
+      xmlWriter.WriteAttributeString("SJW", node.SJW.ToInvariantString());
+      xmlWriter.WriteAttributeString("QuarzFrequency", node.QuarzFrequency.ToInvariantString());
       WriteFunctionBusObjectProperties(node, xmlWriter);
       xmlWriter.WriteEndElement();
     }
@@ -1140,20 +1121,16 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
     public void Visit(ICANFrame node, XmlWriter xmlWriter)
     {
       xmlWriter.WriteStartElement("CANFrame");
-      var propertyValue25 = node.ID;
       // ID is written as an unsigned number to match the uint parse on load.
-      xmlWriter.WriteAttributeString("ID", propertyValue25.ToInvariantString());
+      xmlWriter.WriteAttributeString("ID", node.ID.ToInvariantString());
       var propertyValue26 = node.FrameName;
       if (propertyValue26 != null &&  propertyValue26 != "")
       {
         xmlWriter.WriteAttributeString("FrameName", propertyValue26.ToInvariantString());
       }
-      var propertyValue27 = node.Length;
-      xmlWriter.WriteAttributeString("Length", propertyValue27.ToInvariantString());
-      var propertyValue28 = node.FDF;
-      xmlWriter.WriteAttributeString("FDF", propertyValue28.ToInvariantString());
-      var propertyValue29 = node.BRS;
-      xmlWriter.WriteAttributeString("BRS", propertyValue29.ToInvariantString());
+      xmlWriter.WriteAttributeString("Length", node.Length.ToInvariantString());
+      xmlWriter.WriteAttributeString("FDF", node.FDF.ToInvariantString());
+      xmlWriter.WriteAttributeString("BRS", node.BRS.ToInvariantString());
       WriteFunctionBusObjectProperties(node, xmlWriter);
       var list1 = node.MappedPDUs;
       // The wrapper is "MappedPDUs" with "MappedPDUReference" children. Only the references are
@@ -1179,8 +1156,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
     public void Visit(ICommonCoreApi node, XmlWriter xmlWriter)
     {
       xmlWriter.WriteStartElement("CommonCoreApi");
-      var propertyValue30 = node.ID;
-      xmlWriter.WriteAttributeString("ID", propertyValue30.ToInvariantString());
+      xmlWriter.WriteAttributeString("ID", node.ID.ToInvariantString());
       WriteFunctionBusObjectProperties(node, xmlWriter);
       var list2 = node.ContainedPdus;
       if (list2.Any())
