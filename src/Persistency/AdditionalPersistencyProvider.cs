@@ -132,13 +132,12 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
       node = null;
       // The name is compared as an XName with no namespace, so a namespaced CANBindingApi element
       // is not recognised.
-      var tag0 = element.Name == "CANBindingApi" ? element : null;
-      if (tag0 != null)
+      if (element.Name == "CANBindingApi")
       {
         var node0 = CANBindingTagModelFactory.CreateCANBindingApi();
         // Parsing only queues cross references in actions. The caller has to run those actions
         // afterwards for PDU, ContainerPDU and MappedPDU references to be filled in.
-        Parse(node0, tag0);
+        Parse(node0, element);
         node = node0;
       }
       // The caller gets a copy of the issues, and the shared list is then cleared so the next load
@@ -345,7 +344,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
         var tagForList0 = element1.Element("ContainedPDUs");
         // Unknown-tag issues are taken from the wrapper before the null check below. Only
         // "ContainedPDU" children count as known.
-        issues.AddRange(tagForList0.YieldIssuesForUnknownTags((IFBModelObject)node16, "ContainedPDU"));
+        issues.AddRange(tagForList0.YieldIssuesForUnknownTags(node16, "ContainedPDU"));
         if (tagForList0 != null)
         {
           var list0 = node16.ContainedPDUs;
@@ -494,7 +493,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
         }
         // Inside the ArbitrationPhase wrapper, only a single CANBitTiming child is expected. Any
         // other tag is reported.
-        issues.AddRange(tagForElement0.YieldIssuesForUnknownTags((IFBModelObject)node26, "CANBitTiming"));
+        issues.AddRange(tagForElement0.YieldIssuesForUnknownTags(node26, "CANBitTiming"));
         var subElementTag0 = tagForElement0.Element("CANBitTiming");
         if (subElementTag0 != null)
         {
@@ -520,7 +519,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
         {
           return;
         }
-        issues.AddRange(tagForElement1.YieldIssuesForUnknownTags((IFBModelObject)node27, "CANBitTiming"));
+        issues.AddRange(tagForElement1.YieldIssuesForUnknownTags(node27, "CANBitTiming"));
         var subElementTag1 = tagForElement1.Element("CANBitTiming");
         if (subElementTag1 != null)
         {
@@ -575,7 +574,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
         var tagForList1 = element1.Element("MappedPDUs");
         // Inside the MappedPDUs of a frame, the known child tag is "MappedPDUReference". This
         // differs from the "MappedPDU" tag used under CommonCoreApi.
-        issues.AddRange(tagForList1.YieldIssuesForUnknownTags((IFBModelObject)node30, "MappedPDUReference"));
+        issues.AddRange(tagForList1.YieldIssuesForUnknownTags(node30, "MappedPDUReference"));
         if (tagForList1 != null)
         {
           var list1 = node30.MappedPDUs;
@@ -655,7 +654,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
         // The wrapper is named "ContainedPdus", with a different case than the "ContainedPDUs"
         // used under a ContainerPDU. The loader and the writer must keep these exact spellings.
         var tagForList2 = element1.Element("ContainedPdus");
-        issues.AddRange(tagForList2.YieldIssuesForUnknownTags((IFBModelObject)node36, "ContainedPDU"));
+        issues.AddRange(tagForList2.YieldIssuesForUnknownTags(node36, "ContainedPDU"));
         if (tagForList2 != null)
         {
           var list2 = node36.ContainedPdus;
@@ -679,7 +678,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           return;
         }
         var tagForList3 = element1.Element("ContainerPdus");
-        issues.AddRange(tagForList3.YieldIssuesForUnknownTags((IFBModelObject)node37, "ContainerPDU"));
+        issues.AddRange(tagForList3.YieldIssuesForUnknownTags(node37, "ContainerPDU"));
         if (tagForList3 != null)
         {
           var list3 = node37.ContainerPdus;
@@ -705,7 +704,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
         // Under CommonCoreApi, MappedPDUs holds full MappedPDU definitions. These are the objects
         // that frame references resolve to.
         var tagForList4 = element1.Element("MappedPDUs");
-        issues.AddRange(tagForList4.YieldIssuesForUnknownTags((IFBModelObject)node38, "MappedPDU"));
+        issues.AddRange(tagForList4.YieldIssuesForUnknownTags(node38, "MappedPDU"));
         if (tagForList4 != null)
         {
           var list4 = node38.MappedPDUs;
@@ -739,7 +738,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
         {
           return;
         }
-        issues.AddRange(tagForElement2.YieldIssuesForUnknownTags((IFBModelObject)node39, "CommonCoreApi"));
+        issues.AddRange(tagForElement2.YieldIssuesForUnknownTags(node39, "CommonCoreApi"));
         var subElementTag2 = tagForElement2.Element("CommonCoreApi");
         if (subElementTag2 != null)
         {
@@ -758,7 +757,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
           return;
         }
         var tagForList5 = element1.Element("CANFrameBindings");
-        issues.AddRange(tagForList5.YieldIssuesForUnknownTags((IFBModelObject)node40, "CANFrame"));
+        issues.AddRange(tagForList5.YieldIssuesForUnknownTags(node40, "CANFrame"));
         if (tagForList5 != null)
         {
           var list5 = node40.CANFrameBindings;
@@ -906,10 +905,8 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Persistency
     /// </summary>
     private void LoadFunctionBusObjectProperties(IFunctionBusObject node, XElement element)
     {
-      String name0 = element.ParseAttribute<String>("Name", issues);
-      node.Name = name0;
-      String comment0 = element.ParseAttribute<String>("Comment", issues);
-      node.Comment = comment0;
+      node.Name = element.ParseAttribute<String>("Name", issues);
+      node.Comment = element.ParseAttribute<String>("Comment", issues);
       // A new Id is drawn on every load and Ids are never written to XML, so the same object gets
       // a different Id each time it is loaded.
       node.Id = IdGenerator.GetNextId();
