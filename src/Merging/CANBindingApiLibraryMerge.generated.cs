@@ -104,9 +104,6 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
                 }
                 else
                 {
-                    // Captured copy of merged for the deferred closure. The lambda then sees the
-                    // instance that existed when it was queued.
-                    var tmpMerged = merged;
                     // Resolution is deferred to mActions because the target object may not exist
                     // yet in the merged tree. The merged path is looked up in mObjectsFromPath
                     // only after all merging has filled that map.
@@ -115,8 +112,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
                         
                         // An unresolvable path is reported through mValidationIssues under the
                         // label "Property 'PDU'" rather than failing the merge here.
-                        var refValue = mObjectsFromPath.Resolve<IPDUFEP>(mergedPDURef, tmpMerged, "Property 'PDU'", mValidationIssues);
-                        tmpMerged.PDU = refValue;
+                        merged.PDU = mObjectsFromPath.Resolve<IPDUFEP>(mergedPDURef, merged, "Property 'PDU'", mValidationIssues);
                         
                         return;
                     });
@@ -200,8 +196,6 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
             CopyPropertiesForIFunctionBusObject(source, dest);
             // Copy the properties from Vector.CANoe.FunctionBus.Editing.IContainedPDU
             {
-                // Local copy captured by the closure below, fixed at queue time.
-                var dest_tmp2 = dest;
                 // A null source reference clears dest.PDU right away. Only non-null references
                 // queue a deferred action.
                 if (source.PDU == null)
@@ -219,11 +213,8 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
                     mActions.Add(() => {
         
                         // dest is passed as the context for the lookup and its validation message.
-                        // tmpDest is the same instance and receives the result.
-                        var tmpDest = dest_tmp2;  var obj = mObjectsFromPath.Resolve<IPDUFEP>(elementPath, dest, "Property 'PDU'", mValidationIssues);
-                        
-                        
-                        tmpDest.PDU = obj;
+                        // It also receives the result.
+                        dest.PDU = mObjectsFromPath.Resolve<IPDUFEP>(elementPath, dest, "Property 'PDU'", mValidationIssues);
                     });
                 }
             }
@@ -523,13 +514,10 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
                 }
                 else
                 {
-                    // Captured copy of merged for the deferred PDU resolution.
-                    var tmpMerged = merged;
                     mActions.Add(() => {
                     
                         
-                        var refValue = mObjectsFromPath.Resolve<IPDUFEP>(mergedPDURef, tmpMerged, "Property 'PDU'", mValidationIssues);
-                        tmpMerged.PDU = refValue;
+                        merged.PDU = mObjectsFromPath.Resolve<IPDUFEP>(mergedPDURef, merged, "Property 'PDU'", mValidationIssues);
                         
                         return;
                     });
@@ -552,14 +540,10 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
                 }
                 else
                 {
-                    // Captured copy of merged, so this closure works apart from the PDU closure
-                    // above.
-                    var tmpMerged = merged;
                     mActions.Add(() => {
                     
                         
-                        var refValue = mObjectsFromPath.Resolve<IContainerPDU>(mergedContainerPDURef, tmpMerged, "Property 'ContainerPDU'", mValidationIssues);
-                        tmpMerged.ContainerPDU = refValue;
+                        merged.ContainerPDU = mObjectsFromPath.Resolve<IContainerPDU>(mergedContainerPDURef, merged, "Property 'ContainerPDU'", mValidationIssues);
                         
                         return;
                     });
@@ -612,8 +596,6 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
             CopyPropertiesForIFunctionBusObject(source, dest);
             // Copy the properties from Vector.CANoe.FunctionBus.Editing.IMappedPDU
             {
-                // Captured target for the deferred PDU lookup.
-                var dest_tmp13 = dest;
                 if (source.PDU == null)
                 {
                     dest.PDU = null;
@@ -623,17 +605,11 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
                     string elementPath = source.PDU.Path;
                     mActions.Add(() => {
         
-                        var tmpDest = dest_tmp13;  var obj = mObjectsFromPath.Resolve<IPDUFEP>(elementPath, dest, "Property 'PDU'", mValidationIssues);
-                        
-                        
-                        tmpDest.PDU = obj;
+                        dest.PDU = mObjectsFromPath.Resolve<IPDUFEP>(elementPath, dest, "Property 'PDU'", mValidationIssues);
                     });
                 }
             }
             {
-                // Captured target for the deferred ContainerPDU lookup. It is kept separate so
-                // each closure keeps its own variables.
-                var dest_tmp14 = dest;
                 if (source.ContainerPDU == null)
                 {
                     dest.ContainerPDU = null;
@@ -645,10 +621,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
                     string elementPath = source.ContainerPDU.Path;
                     mActions.Add(() => {
         
-                        var tmpDest = dest_tmp14;  var obj = mObjectsFromPath.Resolve<IContainerPDU>(elementPath, dest, "Property 'ContainerPDU'", mValidationIssues);
-                        
-                        
-                        tmpDest.ContainerPDU = obj;
+                        dest.ContainerPDU = mObjectsFromPath.Resolve<IContainerPDU>(elementPath, dest, "Property 'ContainerPDU'", mValidationIssues);
                     });
                 }
             }
@@ -962,14 +935,12 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
                 }
                 else
                 {
-                    var tmpMerged = merged;
                     // Deferred so the target mapping, which may itself be newly merged, is
                     // registered in mObjectsFromPath before lookup.
                     mActions.Add(() => {
                     
                         
-                        var refValue = mObjectsFromPath.Resolve<IMappedPDU>(mergedMappedPDURef, tmpMerged, "Property 'MappedPDU'", mValidationIssues);
-                        tmpMerged.MappedPDU = refValue;
+                        merged.MappedPDU = mObjectsFromPath.Resolve<IMappedPDU>(mergedMappedPDURef, merged, "Property 'MappedPDU'", mValidationIssues);
                         
                         return;
                     });
@@ -1003,7 +974,6 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
             CopyPropertiesForIFunctionBusObject(source, dest);
             // Copy the properties from Vector.CANoe.FunctionBus.Editing.IMappedPDUReference
             {
-                var dest_tmp15 = dest;
                 if (source.MappedPDU == null)
                 {
                     dest.MappedPDU = null;
@@ -1013,10 +983,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
                     string elementPath = source.MappedPDU.Path;
                     mActions.Add(() => {
         
-                        var tmpDest = dest_tmp15;  var obj = mObjectsFromPath.Resolve<IMappedPDU>(elementPath, dest, "Property 'MappedPDU'", mValidationIssues);
-                        
-                        
-                        tmpDest.MappedPDU = obj;
+                        dest.MappedPDU = mObjectsFromPath.Resolve<IMappedPDU>(elementPath, dest, "Property 'MappedPDU'", mValidationIssues);
                     });
                 }
             }
