@@ -37,7 +37,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
       {
         // Two nulls count as equal, and a null never matches a non-null. This returns before the
         // cache is used, so null pairs are never cached.
-        return second == null ? true : false;
+        return second == null;
       }
       else if (second == null)
       {
@@ -167,7 +167,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
       // check if both are null
       if (first == null)
       {
-        return second == null ? true : false;
+        return second == null;
       }
       else if (second == null)
       {
@@ -318,7 +318,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
       // check if both are null
       if (first == null)
       {
-        return second == null ? true : false;
+        return second == null;
       }
       else if (second == null)
       {
@@ -440,7 +440,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
       // check if both are null
       if (first == null)
       {
-        return second == null ? true : false;
+        return second == null;
       }
       else if (second == null)
       {
@@ -547,7 +547,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
       // check if both are null
       if (first == null)
       {
-        return second == null ? true : false;
+        return second == null;
       }
       else if (second == null)
       {
@@ -652,7 +652,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
       // check if both are null
       if (first == null)
       {
-        return second == null ? true : false;
+        return second == null;
       }
       else if (second == null)
       {
@@ -749,7 +749,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
       // check if both are null
       if (first == null)
       {
-        return second == null ? true : false;
+        return second == null;
       }
       else if (second == null)
       {
@@ -871,7 +871,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
       // check if both are null
       if (first == null)
       {
-        return second == null ? true : false;
+        return second == null;
       }
       else if (second == null)
       {
@@ -978,7 +978,7 @@ namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
       // check if both are null
       if (first == null)
       {
-        return second == null ? true : false;
+        return second == null;
       }
       else if (second == null)
       {
