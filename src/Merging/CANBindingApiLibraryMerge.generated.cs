@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Vector;
 using Vector.CANoe.FunctionBus.Editing;
 using Vector.CANoe.FunctionBus.Merging;
 using Vector.CANoe.FunctionBus.Persistency;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Vector.CANoe.FunctionBus.Persistency;
 using Vector.CANoe.FunctionBus.Editing;
 using Vector.CANoe.FunctionBus.Persistency.Helpers;
-using Vector.CANoe.FunctionBus.CANBindingApi.Merging;
 namespace Vector.CANoe.FunctionBus.CANBindingApi.Merging
 {
 	internal class CANBindingApiMerger : CANBindingApiLibraryMerge, Vector.CANoe.FunctionBus.Persistency.IMerger
